@@ -1222,12 +1222,12 @@ namespace iTunes2Spotify
             return Math.Abs(milliseconds1 - milliseconds2);
         }
 
-        public void Log(string searchString, Error error)
+        public void Log(string searchString, SpotifyAPI.Web.Models.Error error)
         {
             m_formStart.Log(searchString, error);
         }
 
-        public void Log(Error error)
+        public void Log(SpotifyAPI.Web.Models.Error error)
         {
             m_formStart.Log(error);
         }

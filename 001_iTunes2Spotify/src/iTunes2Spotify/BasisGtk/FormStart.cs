@@ -174,7 +174,7 @@ namespace iTunes2Spotify
         private Label lblProgressInfo;
 
         public FormStart()
-            : base(WindowType.Toplevel)
+            : base(Gtk.WindowType.Toplevel)
         {
             Build();
 
@@ -198,16 +198,16 @@ namespace iTunes2Spotify
 
             string defaultFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
             ctrliTunesLibrary.InitialDirectory = defaultFolder;
-            string iTunesFolder = Path.Combine(defaultFolder, ITUNES_DIR);
+            string iTunesFolder = System.IO.Path.Combine(defaultFolder, ITUNES_DIR);
 
             if (Directory.Exists(iTunesFolder))
             {
                 ctrliTunesLibrary.InitialDirectory = iTunesFolder;
 
-                string path = Path.Combine(iTunesFolder, ITUNES_XML);
+                string path = System.IO.Path.Combine(iTunesFolder, ITUNES_XML);
 
                 if (!File.Exists(path))
-                    path = Path.Combine(iTunesFolder, ITUNES_XML_2);
+                    path = System.IO.Path.Combine(iTunesFolder, ITUNES_XML_2);
 
                 if (File.Exists(path))
                     ctrliTunesLibrary.Text = path;
@@ -271,7 +271,7 @@ namespace iTunes2Spotify
             ctrlExportFolder.DialogType = CtrlFileSystemTextBox_DialogTypes.SelectFolderDialog;
             ctrlExportFolder.ControlTextForDialogTitle = lblExportFolder;
             ctrlExportFolder.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            ctrlDirectorySeparator.Text = Path.DirectorySeparatorChar.ToString();
+            ctrlDirectorySeparator.Text = System.IO.Path.DirectorySeparatorChar.ToString();
 
             if (PlatformDetection.IsMac && !Environment.Is64BitProcess)
             {
@@ -379,7 +379,7 @@ namespace iTunes2Spotify
 
         private string DataFilePath
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Func.GetApplicationName(), "Data.xml"); }
+            get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Func.GetApplicationName(), "Data.xml"); }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -584,13 +584,13 @@ namespace iTunes2Spotify
                 FillPlaylistTracks(m_dataSetiTunesLibrary.PlaylistTracks, playlistsRow);
                 string output = export2Text.ExportPlaylist(playlistsRow, m_dataSetiTunesLibrary.PlaylistTracks.DefaultView, includeDisabled, replaceMusicFolder, musicFolderLocal, musicFolderReplacement, newLine, directorySeparator, encodingInfo);
 
-                string filePath = Path.Combine(ctrlExportFolder.Text, Func.CleanFileName(playlistsRow.Name) + export2Text.FileExtenstion);
+                string filePath = System.IO.Path.Combine(ctrlExportFolder.Text, Func.CleanFileName(playlistsRow.Name) + export2Text.FileExtenstion);
 
                 if (File.Exists(filePath) && iMessageBox.ShowRequest(string.Format(GetMessageText("msgOverwrite"), filePath)) == DialogResultType.No)
                 {
                     int counter = 1;
-                    string extension = Path.GetExtension(filePath);
-                    string filePathWithoutExtension = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath));
+                    string extension = System.IO.Path.GetExtension(filePath);
+                    string filePathWithoutExtension = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filePath), System.IO.Path.GetFileNameWithoutExtension(filePath));
                     filePath = filePathWithoutExtension + "_" + counter.ToString() + extension;
 
                     while (File.Exists(filePath))
@@ -659,9 +659,9 @@ namespace iTunes2Spotify
                 ActionIfMultipleFound = ((ActionItem)ctrlCBActionIfMultipleFound.SelectedItem).Action,
                 RetrySkippedTracks = ctrlCheckRetrySkippedTracks.Checked,
                 SaveMappings = ctrlCheckSaveMappings.Checked,
-                LogFileName = ctrlCheckAutoSaveLog.Checked ? Path.Combine(ctrlLogFolder.Text, GetLogFilename()) : string.Empty,
+                LogFileName = ctrlCheckAutoSaveLog.Checked ? System.IO.Path.Combine(ctrlLogFolder.Text, GetLogFilename()) : string.Empty,
                 VerbalString = lblGBOptionsSpotify.Text + ":" + Environment.NewLine +
-                               "- " + lblExportType.Text + ": " + ctrlCBExportMode.Text +
+                               "- " + lblMode.Text + ": " + ctrlCBExportMode.Text +
                                (ctrlCheckIncludeDisabledSpotify.Checked ? Environment.NewLine + "- " + ctrlCheckIncludeDisabledSpotify.Text : string.Empty) +
                                (ctrlCheckPublicPL.Checked ? Environment.NewLine + "- " + ctrlCheckPublicPL.Text : string.Empty) +
                                (ctrlCheckSaveToMyMusic.Checked ? Environment.NewLine + "- " + ctrlCheckSaveToMyMusic.Text + ": " + ctrlCBSaveToMyMusic.Text : string.Empty) +
@@ -728,7 +728,7 @@ namespace iTunes2Spotify
             ctrlLogFolder.Enabled = ctrlCheckAutoSaveLog.Checked;
 
             if (ctrlCheckAutoSaveLog.Checked && ctrlLogFolder.Text.Length == 0)
-                ctrlLogFolder.Text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
+                ctrlLogFolder.Text = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
         }
 
         private void ctrlBtnClearLog_Click(object sender, EventArgs e)
@@ -740,7 +740,7 @@ namespace iTunes2Spotify
         {
             using (SaveFileDialog sfd = new SaveFileDialog(this))
             {
-                string folder = ctrlLogFolder.Text.Length > 0 ? ctrlLogFolder.Text : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
+                string folder = ctrlLogFolder.Text.Length > 0 ? ctrlLogFolder.Text : System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
 
                 if (!Directory.Exists(folder))
                     try
