@@ -1063,6 +1063,7 @@ namespace iTunes2Spotify
 
         public void SaveData()
         {
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(DataFilePath));
             m_dataSetData.WriteXml(DataFilePath, XmlWriteMode.WriteSchema);
             m_dataSetData.AcceptChanges();
             Log(GetMessageText("msgMappingsSaved"), true);
