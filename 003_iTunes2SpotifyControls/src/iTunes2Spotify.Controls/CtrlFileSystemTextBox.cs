@@ -46,7 +46,7 @@ namespace iTunes2Spotify.Controls
             m_isPathValid = ValidationEvent_Validation.NotInit;
             m_invalidPathColor = new Gdk.Color(255, 0, 0);
             m_dialogTitle = string.Empty;
-            m_initialDirectory = Path.VolumeSeparatorChar.ToString();
+            m_initialDirectory = System.IO.Path.VolumeSeparatorChar.ToString();
             m_showNewFolderButton = true;
             Build();
             ctrlTextBox.Changed += new EventHandler(ctrlTextBox_TextChanged);
@@ -212,13 +212,13 @@ namespace iTunes2Spotify.Controls
                         {
                             string s = ctrlTextBox.Text;
                             bool go = true;
-                            if (s.IndexOf(Path.DirectorySeparatorChar) >= 0)
+                            if (s.IndexOf(System.IO.Path.DirectorySeparatorChar) >= 0)
                             {
                                 while (go)
                                 {
                                     try
                                     {
-                                        s = Path.GetDirectoryName(s);
+                                        s = System.IO.Path.GetDirectoryName(s);
                                     }
                                     catch (Exception ex)
                                     {
@@ -230,15 +230,15 @@ namespace iTunes2Spotify.Controls
                                         folderBrowser.SetFilename(s);
                                         break;
                                     }
-                                    else if (s == null || s.IndexOf(Path.DirectorySeparatorChar) == -1)
+                                    else if (s == null || s.IndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                                     {
-                                        folderBrowser.SetFilename(Path.VolumeSeparatorChar.ToString());
+                                        folderBrowser.SetFilename(System.IO.Path.VolumeSeparatorChar.ToString());
                                         break;
                                     }
                                 }
                             }
                             else
-                                folderBrowser.SetFilename(Path.VolumeSeparatorChar.ToString());
+                                folderBrowser.SetFilename(System.IO.Path.VolumeSeparatorChar.ToString());
                         }
                     }
                     
@@ -275,23 +275,23 @@ namespace iTunes2Spotify.Controls
                     string filename = ctrlTextBox.Text;
                     if (RelativeToDefault)
                     {
-                        filename = Path.Combine(InitialDirectory, filename);
+                        filename = System.IO.Path.Combine(InitialDirectory, filename);
                     }
-                    dialog.FileName = Path.GetFileName(filename);
-                    if (Directory.Exists(Path.GetDirectoryName(filename)))
+                    dialog.FileName = System.IO.Path.GetFileName(filename);
+                    if (Directory.Exists(System.IO.Path.GetDirectoryName(filename)))
                     {
-                        dialog.InitialDirectory = Path.GetDirectoryName(filename);
+                        dialog.InitialDirectory = System.IO.Path.GetDirectoryName(filename);
                     }
                     else
                     {
                         bool skip = true;
-                        if (filename.IndexOf(Path.DirectorySeparatorChar) >= 0)
+                        if (filename.IndexOf(System.IO.Path.DirectorySeparatorChar) >= 0)
                         {
                             while (skip)
                             {
                                 try
                                 {
-                                    filename = Path.GetDirectoryName(filename);
+                                    filename = System.IO.Path.GetDirectoryName(filename);
                                 }
                                 catch (Exception ex)
                                 {
@@ -303,7 +303,7 @@ namespace iTunes2Spotify.Controls
                                     dialog.InitialDirectory = filename;
                                     skip = false;
                                 }
-                                else if (filename == null || filename.IndexOf(Path.DirectorySeparatorChar) == -1)
+                                else if (filename == null || filename.IndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                                 {
                                     skip = false;
                                     if (Directory.Exists(ctrlTextBox.Text))
@@ -366,10 +366,10 @@ namespace iTunes2Spotify.Controls
             if (DialogType != CtrlFileSystemTextBox_DialogTypes.Directory &&
                 ctrlTextBox.Text.Length > 0 &&
                 DefaultExtension.Length > 0 &&
-                Path.GetExtension(ctrlTextBox.Text) != DefaultExtension)
+                System.IO.Path.GetExtension(ctrlTextBox.Text) != DefaultExtension)
             {
                 // don't force a extension when dealing with dir selecting
-                ctrlTextBox.Text = Path.ChangeExtension(ctrlTextBox.Text, DefaultExtension);
+                ctrlTextBox.Text = System.IO.Path.ChangeExtension(ctrlTextBox.Text, DefaultExtension);
             }
 
             if (AllowNonexistingFile == false)
@@ -501,12 +501,12 @@ namespace iTunes2Spotify.Controls
         private string GetRelativePath(string path)
         {
             var fullpath = path;
-            while (path.IndexOf(Path.DirectorySeparatorChar) != -1)
+            while (path.IndexOf(System.IO.Path.DirectorySeparatorChar) != -1)
             {
-                path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
-                if (path == m_initialDirectory.TrimEnd(Path.DirectorySeparatorChar))
+                path = path.Substring(0, path.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
+                if (path == m_initialDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar))
                 {
-                    return fullpath.Substring(m_initialDirectory.TrimEnd(Path.DirectorySeparatorChar).Length).Trim(Path.DirectorySeparatorChar);
+                    return fullpath.Substring(m_initialDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar).Length).Trim(System.IO.Path.DirectorySeparatorChar);
                 }
             }
             return fullpath;
@@ -536,21 +536,21 @@ namespace iTunes2Spotify.Controls
                 {
                     directoryToCreate = directories;
                 }
-                else if (RelativeToDefault == true && directories.IndexOf(Path.VolumeSeparatorChar) != -1)
+                else if (RelativeToDefault == true && directories.IndexOf(System.IO.Path.VolumeSeparatorChar) != -1)
                 {
-                    if (directories.LastIndexOf(Path.DirectorySeparatorChar) == -1)
+                    if (directories.LastIndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                     {
                         directoryToCreate = InitialDirectory;
                     }
                     else
                     {
-                        directoryToCreate = InitialDirectory + directories.Substring(0, directories.LastIndexOf(Path.DirectorySeparatorChar));
-                        directoryToCreate = Path.Combine(InitialDirectory, Path.GetDirectoryName(directories));
+                        directoryToCreate = InitialDirectory + directories.Substring(0, directories.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
+                        directoryToCreate = System.IO.Path.Combine(InitialDirectory, System.IO.Path.GetDirectoryName(directories));
                     }
                 }
                 else
                 {
-                    directoryToCreate = Path.GetDirectoryName(directories);
+                    directoryToCreate = System.IO.Path.GetDirectoryName(directories);
                 }
 
                 if (Directory.Exists(directoryToCreate) == false)

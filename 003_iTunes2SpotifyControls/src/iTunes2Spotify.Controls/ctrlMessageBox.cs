@@ -192,7 +192,7 @@ namespace iTunes2Spotify.Controls
         {
         }
 
-        public bool OverwritePrompt { get; set; }
+        public bool OverwritePrompt { get { return DoOverwriteConfirmation; } set { DoOverwriteConfirmation = value; } }
     }
 
     public class Cursors

@@ -10,7 +10,7 @@ namespace iTunes2Spotify.Controls
     /// <summary>
     /// Helper class for GTK# controls
     /// </summary>
-    public class ControlHelper
+    public static class ControlHelper
     {
         #region Private Members
 
@@ -37,7 +37,7 @@ namespace iTunes2Spotify.Controls
         /// <param name = "control"> Control </param>
         /// <param name = "typesToFetch"> List of types to fetch. Child controls of "leaf" controls are never fetched. If this parameter is null all children are fetched. </param>
         /// <returns> one-dimensional list of all child controls inside the specified control, not including itself. </returns>
-        public static List<Widget> GetAllChildControls(Container control, List<Type> typesToFetch = null)
+        public static List<Widget> GetAllChildControls(this Container control, List<Type> typesToFetch = null)
         {
             var leafTypes = new List<Type>()
             {
@@ -328,6 +328,66 @@ namespace iTunes2Spotify.Controls
 
         #endregion
 
+        #region Set property value
+
+        /// <summary>
+        /// 	Sets the property value of given control
+        /// </summary>
+        /// <param name = "control"> control </param>
+        /// <param name = "propertyName"> name of property </param>
+        /// <param name = "propertyValue"> value of property as string, as GetPropertyValue returns it </param>
+        /// <returns> true successful, false otherwise </returns>
+        public static bool SetPropertyValue(Widget control, string propertyName, string propertyValue)
+        {
+            try
+            {
+                if (control is Gtk.Window)
+                {
+                    var window = (Gtk.Window) control;
+                    switch (propertyName)
+                    {
+                        case "Location":
+                            var point = (Point) ConvertToType(propertyValue, typeof (Point));
+                            window.Move(point.X, point.Y);
+                            return true;
+                        case "ClientSize":
+                            var size = (Size) ConvertToType(propertyValue, typeof (Size));
+                            window.Resize(size.Width, size.Height);
+                            return true;
+                        case "WindowState":
+                            WindowState state;
+                            if (Enum.TryParse(propertyValue, out state))
+                            {
+                                if ((state & WindowState.Fullscreen) != 0)
+                                    window.Fullscreen();
+                                else if ((state & WindowState.Maximized) != 0)
+                                    window.Maximize();
+                            }
+                            return true;
+                    }
+                }
+
+                PropertyInfo info = control.GetType().GetProperty(propertyName);
+                if (info == null)
+                {
+                    iMessageBox.ShowError(string.Format("The class '{0}' doesn't implement the property '{1}'.",
+                        control.GetType().ToString(),
+                        propertyName),
+                        "SetPropertyValue()");
+                    return false;
+                }
+                info.SetValue(control, ConvertToType(propertyValue, info.PropertyType), null);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                iMessageBox.ShowError(ex, string.Format("SetPropertyValue({0}, {1}, {2})", control.Name, propertyName, propertyValue));
+            }
+            return false;
+        }
+
+        #endregion
+
         #region Translation
 
         /// <summary>
@@ -387,7 +447,7 @@ namespace iTunes2Spotify.Controls
         /// Translates the windows with its title and all the contained controls
         /// </summary>
         /// <param name="form">the window containing the controls to translate</param>
-        public static void Translate(Container form)
+        public static void Translate(this Container form)
         {
             // Build list of controls to fetch. If not included controls is checked for child controls!
 
@@ -428,7 +488,7 @@ namespace iTunes2Spotify.Controls
         /// </summary>
         /// <param name="ctrl">The source control.</param>
         /// <param name="key">The key.</param>
-        public static void TranslateControl(Widget ctrl, string key)
+        public static void TranslateControl(this Widget ctrl, string key)
         {
             if (ctrl is iDataGridView)
             {
