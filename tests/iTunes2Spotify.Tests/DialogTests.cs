@@ -15,39 +15,6 @@ namespace iTunes2Spotify.Tests
 	/// <summary>The dialogs as FormStart opens them: the five Manage dialogs, the Spotify search as the search results open it, and Register.</summary>
 	public class DialogTests
 	{
-		static T Field<T>(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null)
-					return (T)f.GetValue(o);
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		static string DataXml()
-		{
-			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Func.GetApplicationName(), "Data.xml");
-		}
-
-		/// <summary>Starts the program as Main does, its settings folder a fresh one holding the given Data.xml.</summary>
-		static FormStart Start(DataSetData data)
-		{
-			TestGtk.Init();
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", TestGtk.NewTempDir());
-			if (data != null) {
-				Directory.CreateDirectory(Path.GetDirectoryName(DataXml()));
-				data.WriteXml(DataXml(), XmlWriteMode.WriteSchema);
-			}
-			iMessageBox.m_ThrowExceptionInsteadMessageBox = true;
-			CSettings.LoadSettings();
-			CSettings.SetValue("AutoCheckUpdate", false);
-			FormStart form = new FormStart();
-			form.Show();
-			TestGtk.Pump();
-			return form;
-		}
-
 		/// <summary>Calls open, which runs a dialog of type T modally, and drives that dialog from inside its loop;
 		/// a dialog that fails or is still open 3 s after drive gets Cancel, so that open returns.</summary>
 		static void WithDialog<T>(System.Action open, Action<T> drive) where T : Dialog
@@ -120,15 +87,15 @@ namespace iTunes2Spotify.Tests
 		[InlineData("m_menuItem_ManageSearchResults", "SearchResults")]
 		public void ManageDialog_ListsFiltersDeletes_OkSavesDataXml_CancelReloadsIt(string menuItem, string table)
 		{
-			FormStart start = Start(SampleData());
-			DataSetData data = Field<DataSetData>(start, "m_dataSetData");
+			FormStart start = TestGtk.StartProgram(SampleData());
+			DataSetData data = TestGtk.Field<DataSetData>(start, "m_dataSetData");
 			int total = data.Tables[table].Select().Length;
-			Gtk.Action menu = Field<Gtk.Action>(start, menuItem);
+			Gtk.Action menu = TestGtk.Field<Gtk.Action>(start, menuItem);
 			string deleted = null;
 
 			WithDialog<FormManageData>(menu.Activate, form => {
 				TreeView grid = form.CtrlDataGridView;
-				Entry filter = Field<Entry>(form, "ctrlFilter");
+				Entry filter = TestGtk.Field<Entry>(form, "ctrlFilter");
 				Assert.Equal(2, Rows(grid));
 				filter.Text = "abba";
 				Assert.Equal(1, Rows(grid));
@@ -136,20 +103,20 @@ namespace iTunes2Spotify.Tests
 				Assert.Equal(2, Rows(grid));
 				grid.Selection.SelectPath(new TreePath("0"));
 				deleted = string.Join("|", form.CtrlDataGridView.SelectedDataRows[0].ItemArray);
-				Field<Gtk.Action>(form, "m_command_Delete").Activate();
+				TestGtk.Field<Gtk.Action>(form, "m_command_Delete").Activate();
 				Assert.Equal(1, Rows(grid));
-				Field<Button>(form, "ctrlBtnOk").Click();
+				TestGtk.Field<Button>(form, "ctrlBtnOk").Click();
 			});
 			DataSetData saved = new DataSetData();
-			saved.ReadXml(DataXml());
+			saved.ReadXml(TestGtk.DataXml());
 			Assert.Equal(total - 1, saved.Tables[table].Rows.Count);
 			Assert.DoesNotContain(deleted, saved.Tables[table].Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
 
 			WithDialog<FormManageData>(menu.Activate, form => {
 				form.CtrlDataGridView.Selection.SelectPath(new TreePath("0"));
-				Field<Gtk.Action>(form, "m_command_Delete").Activate();
+				TestGtk.Field<Gtk.Action>(form, "m_command_Delete").Activate();
 				Assert.Equal(total - 2, data.Tables[table].Select().Length);
-				Field<Button>(form, "ctrlBtnCancel").Click();
+				TestGtk.Field<Button>(form, "ctrlBtnCancel").Click();
 			});
 			Assert.Equal(total - 1, data.Tables[table].Select().Length);
 			start.Destroy();
@@ -159,26 +126,26 @@ namespace iTunes2Spotify.Tests
 		public void SearchResultsEdit_SearchesSpotify_AndUseSelectedTrackStoresItsId()
 		{
 			Environment.SetEnvironmentVariable("SPOTIFY_STANDIN_DIR", TestGtk.NewTempDir());
-			FormStart start = Start(SampleData());
-			DataSetData data = Field<DataSetData>(start, "m_dataSetData");
+			FormStart start = TestGtk.StartProgram(SampleData());
+			DataSetData data = TestGtk.Field<DataSetData>(start, "m_dataSetData");
 
-			WithDialog<FormManageData>(Field<Gtk.Action>(start, "m_menuItem_ManageSearchResults").Activate, form => {
+			WithDialog<FormManageData>(TestGtk.Field<Gtk.Action>(start, "m_menuItem_ManageSearchResults").Activate, form => {
 				form.CtrlDataGridView.Selection.SelectPath(new TreePath("0"));
-				WithDialog<FormSpotifySearch>(Field<Gtk.Action>(form, "m_command_Edit").Activate, search => {
-					Button use = Field<Button>(search, "ctrlBtnUse");
+				WithDialog<FormSpotifySearch>(TestGtk.Field<Gtk.Action>(form, "m_command_Edit").Activate, search => {
+					Button use = TestGtk.Field<Button>(search, "ctrlBtnUse");
 					Assert.True(use.Visible);
-					Assert.False(Field<Button>(search, "ctrlBtnAdd").Visible);
+					Assert.False(TestGtk.Field<Button>(search, "ctrlBtnAdd").Visible);
 					foreach (string entry in new[] { "ctrlArtist", "ctrlTrackName", "ctrlAlbum" })
-						Field<Entry>(search, entry).Text = "";
-					Field<Entry>(search, "ctrlAnything").Text = "Under Pressure";
-					Field<Button>(search, "ctrlBtnSearch").Click();
-					TreeView grid = Field<TreeView>(search, "ctrlDataGridViewTracks");
+						TestGtk.Field<Entry>(search, entry).Text = "";
+					TestGtk.Field<Entry>(search, "ctrlAnything").Text = "Under Pressure";
+					TestGtk.Field<Button>(search, "ctrlBtnSearch").Click();
+					TreeView grid = TestGtk.Field<TreeView>(search, "ctrlDataGridViewTracks");
 					Assert.Equal(1, Rows(grid));
 					grid.Selection.SelectPath(new TreePath("0"));
 					Assert.True(use.Sensitive);
 					use.Click();
 				});
-				Field<Button>(form, "ctrlBtnOk").Click();
+				TestGtk.Field<Button>(form, "ctrlBtnOk").Click();
 			});
 			Assert.Equal("oLE66KDhKQTg9DxhVgz1Xk", data.SearchResults.Select("Name = 'Fernando'")[0]["SpotifyID"]);
 			start.Destroy();
@@ -187,7 +154,7 @@ namespace iTunes2Spotify.Tests
 		[Fact]
 		public void Register_MadeUpKey_IsRejectedWithAnError_AndTheProgramStaysUnregistered()
 		{
-			FormStart start = Start(null);
+			FormStart start = TestGtk.StartProgram();
 			Exception rejection = null;
 			GLib.UnhandledExceptionHandler onError = args => {
 				rejection = (Exception)args.ExceptionObject;
@@ -195,22 +162,22 @@ namespace iTunes2Spotify.Tests
 			};
 			GLib.ExceptionManager.UnhandledException += onError;
 			try {
-				WithDialog<FormRegister>(Field<Button>(start, "ctrlBtnRegister").Click, form => {
-					Button useKey = Field<Button>(form, "ctrlBtnUseKey");
+				WithDialog<FormRegister>(TestGtk.Field<Button>(start, "ctrlBtnRegister").Click, form => {
+					Button useKey = TestGtk.Field<Button>(form, "ctrlBtnUseKey");
 					Assert.False(useKey.Sensitive);
-					Field<TextView>(form, "ctrlKey").Buffer.Text = "MADE-UP-KEY-1234";
+					TestGtk.Field<TextView>(form, "ctrlKey").Buffer.Text = "MADE-UP-KEY-1234";
 					Assert.True(useKey.Sensitive);
 					useKey.Click();
 					Assert.True(form.Visible);
-					Field<Button>(form, "ctrlBtnCancel").Click();
+					TestGtk.Field<Button>(form, "ctrlBtnCancel").Click();
 				});
 			} finally {
 				GLib.ExceptionManager.UnhandledException -= onError;
 			}
 			Assert.Contains("failed", rejection?.GetBaseException().Message);
 			Assert.True(string.IsNullOrEmpty(CSettings.GetValue("KeyFile")));
-			Assert.False(Field<Widget>(start, "lblRegistered").Visible);
-			Assert.True(Field<Widget>(start, "ctrlVBoxBtnRegister").Visible);
+			Assert.False(TestGtk.Field<Widget>(start, "lblRegistered").Visible);
+			Assert.True(TestGtk.Field<Widget>(start, "ctrlVBoxBtnRegister").Visible);
 			start.Destroy();
 		}
 	}

@@ -23,70 +23,35 @@ namespace iTunes2Spotify.Tests
 		const string Wonderwall = Nas + "Oasis/(What's the Story) Morning Glory?/03 Wonderwall.mp3";
 		const string Yellow = Nas + "The Beatles/Revolver/06 Yellow Submarine.mp3";
 
-		static T Ctrl<T>(FormStart formStart, string name)
-		{
-			return (T)typeof(FormStart).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(formStart);
-		}
-
-		static void Call(FormStart formStart, string method)
-		{
-			typeof(FormStart).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(formStart, new object[] { null, EventArgs.Empty });
-		}
-
 		/// <summary>Starts the program as Main does (fresh settings folder), analyses Library.xml, checks the playlists and sets the file options.</summary>
 		static FormStart Start(params string[] playlistNames)
 		{
-			TestGtk.Init();
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", TestGtk.NewTempDir());
-			CSettings.LoadSettings();
-			CSettings.SetValue("AutoCheckUpdate", false);
-			FormStart formStart = new FormStart();
-			formStart.Show();
-			TestGtk.Pump();
+			FormStart formStart = TestGtk.StartProgram();
 
-			Ctrl<CtrlFileSystemTextBox>(formStart, "ctrliTunesLibrary").Text = TestGtk.DataFile("Library.xml");
-			Call(formStart, "ctrlBtnAnalyze_Click");
-			Base.Data.DataSetiTunesLibrary library = Ctrl<Base.Data.DataSetiTunesLibrary>(formStart, "m_dataSetiTunesLibrary");
-			Ctrl<CtrlTreeView>(formStart, "ctrlTreeViewPlaylistsFile").CheckedIDs = playlistNames.Select(name => library.Playlists.Single(p => p.Name == name)["PlaylistID"].ToString()).ToList();
+			TestGtk.AnalyseAndCheck(formStart, TestGtk.DataFile("Library.xml"), "ctrlTreeViewPlaylistsFile", playlistNames);
 
-			Ctrl<CheckBox>(formStart, "ctrlCheckIncludeDisabledFile").Checked = false;
-			Ctrl<CheckBox>(formStart, "ctrlCheckReplaceMusicFolder").Checked = true;
-			Ctrl<Entry>(formStart, "ctrlMusicFolderReplacement").Text = "/mnt/nas/music";
-			Ctrl<Entry>(formStart, "ctrlDirectorySeparator").Text = "/";
+			TestGtk.Field<CheckBox>(formStart, "ctrlCheckIncludeDisabledFile").Checked = false;
+			TestGtk.Field<CheckBox>(formStart, "ctrlCheckReplaceMusicFolder").Checked = true;
+			TestGtk.Field<Entry>(formStart, "ctrlMusicFolderReplacement").Text = "/mnt/nas/music";
+			TestGtk.Field<Entry>(formStart, "ctrlDirectorySeparator").Text = "/";
 			return formStart;
 		}
 
 		/// <summary>Clicks Save into the folder, answering every message box (questions with answer); returns their texts.</summary>
 		static List<string> SaveToFile(FormStart formStart, string exportFolder, ResponseType answer)
 		{
-			Ctrl<CtrlFileSystemTextBox>(formStart, "ctrlExportFolder").Text = exportFolder;
-			bool throwException = iMessageBox.m_ThrowExceptionInsteadMessageBox;
-			iMessageBox.m_ThrowExceptionInsteadMessageBox = false;
-			List<string> texts = new List<string>();
-			uint timeout = GLib.Timeout.Add(20, () => {
-				foreach (MessageDialog messageDialog in Gtk.Window.ListToplevels().OfType<MessageDialog>().Where(d => d.Visible)) {
-					texts.Add(messageDialog.Text);
-					messageDialog.Respond(messageDialog.MessageType == MessageType.Question ? answer : ResponseType.Ok);
-				}
-				return true;
-			});
-			try {
-				Call(formStart, "ctrlBtnSaveToFile_Click");
-			} finally {
-				GLib.Source.Remove(timeout);
-				iMessageBox.m_ThrowExceptionInsteadMessageBox = throwException;
-			}
-			return texts;
+			TestGtk.Field<CtrlFileSystemTextBox>(formStart, "ctrlExportFolder").Text = exportFolder;
+			return TestGtk.AnswerMessageBoxes(answer, () => TestGtk.Call(formStart, "ctrlBtnSaveToFile_Click"));
 		}
 
 		[Fact]
 		public void SaveToFile_EachFormat_LeavesOutDisabledTracks_ReplacesMusicFolder()
 		{
 			FormStart formStart = Start("Mixed", "Music");
-			iComboBox exportType = Ctrl<iComboBox>(formStart, "ctrlCBExportType");
-			iComboBox encodings = Ctrl<iComboBox>(formStart, "ctrlCBEncoding");
+			iComboBox exportType = TestGtk.Field<iComboBox>(formStart, "ctrlCBExportType");
+			iComboBox encodings = TestGtk.Field<iComboBox>(formStart, "ctrlCBEncoding");
 			encodings.SelectedIndex = encodings.Items.FindIndex(item => ((iEncodingInfo)item).EncodingInfo.CodePage == 1252);
-			iComboBox newLines = Ctrl<iComboBox>(formStart, "ctrlCBNewline");
+			iComboBox newLines = TestGtk.Field<iComboBox>(formStart, "ctrlCBNewline");
 			newLines.SelectedIndex = newLines.Items.FindIndex(item => ((NewLineInfo)item).NewLine == "\r\n");
 			Assert.Equal(new[] { "CSV", "M3U", "M3U extended", "PLS", "WPL", "XML for Excel" }, exportType.Items.Select(item => item.ToString()));
 
@@ -139,7 +104,7 @@ namespace iTunes2Spotify.Tests
 		public void SaveToFile_OverwriteAnsweredNo_WritesNextFreeName()
 		{
 			FormStart formStart = Start("Rock");
-			Ctrl<iComboBox>(formStart, "ctrlCBExportType").SelectedIndex = 1;
+			TestGtk.Field<iComboBox>(formStart, "ctrlCBExportType").SelectedIndex = 1;
 			string folder = TestGtk.NewTempDir();
 
 			Assert.Single(SaveToFile(formStart, folder, ResponseType.No));

@@ -264,7 +264,7 @@ namespace iTunes2Spotify
                             m_profile.Email.ToLower() != exportOptions.UserEmail.ToLower())
                         {
                             Log(FormStart.GetMessageText("msgUnregistredVersion"));
-                            Log(string.Format(FormStart.GetMessageText("msgSkippingTracks"), m_formStart.ProgressBarMaximum - iCounter - 1), true);
+                            Log(string.Format(FormStart.GetMessageText("msgSkippingTracks"), m_formStart.ProgressBarMaximum - (iCounter - 1)), true);
 
                             break;
                         }
