@@ -185,6 +185,7 @@ namespace iTunes2Spotify.Base
 			m_messages.Add("lblFavorite", "a favorite (heart icon)");
 			m_messages.Add("columnHeader_SortOrder", "Sort Order");
 			m_messages.Add("columnHeader_Name", "Track");
+			m_messages.Add("columnHeader_Duration", "Duration");
 			m_messages.Add("columnHeader_TrackNumber", "Track No.");
 			m_messages.Add("columnHeader_TrackCount", "Track Count");
 			m_messages.Add("columnHeader_DiscNumber", "Disc No.");
