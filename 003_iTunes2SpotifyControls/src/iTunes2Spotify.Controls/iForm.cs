@@ -12,10 +12,7 @@ namespace iTunes2Spotify.Controls
         #region Private Members
 
         private bool m_loaded;
-        private int m_left;
-        private int m_top;
-        private int m_width;
-        private int m_height;
+        private readonly WindowGeometry m_geometry = new WindowGeometry();
 
         #endregion Private Members
 
@@ -34,22 +31,22 @@ namespace iTunes2Spotify.Controls
 
         public int Left
         {
-            get { KeepGeometry(); return m_left; }
+            get { return m_geometry.Keep(this).Left; }
         }
 
         public int Top
         {
-            get { KeepGeometry(); return m_top; }
+            get { return m_geometry.Keep(this).Top; }
         }
 
         public int Width
         {
-            get { KeepGeometry(); return m_width; }
+            get { return m_geometry.Keep(this).Width; }
         }
 
         public int Height
         {
-            get { KeepGeometry(); return m_height; }
+            get { return m_geometry.Keep(this).Height; }
         }
 
         #endregion Properties
@@ -89,20 +86,8 @@ namespace iTunes2Spotify.Controls
 
         protected override void OnUnmapped()
         {
-            KeepGeometry();
+            m_geometry.Keep(this);
             base.OnUnmapped();
-        }
-
-        /// <summary>
-        /// Keeps position and size while the window is on screen, for after it has been hidden or closed
-        /// </summary>
-        private void KeepGeometry()
-        {
-            if (IsMapped)
-            {
-                GetPosition(out m_left, out m_top);
-                GetSize(out m_width, out m_height);
-            }
         }
 
         #endregion Methods
