@@ -98,6 +98,7 @@ namespace iTunes2Spotify.Tests
 			Assert.Equal("Music", music["XML for Excel"].SelectSingleNode("//ss:Worksheet/@ss:Name", ns).Value);
 			Assert.Equal(8, music["XML for Excel"].SelectNodes("//ss:Row", ns).Count);
 			Assert.Contains("Björk", music["XML for Excel"].InnerText);
+	formStart.Destroy();
 		}
 
 		[Fact]
@@ -114,6 +115,7 @@ namespace iTunes2Spotify.Tests
 			Assert.Equal(string.Format(FormStart.GetMessageText("msgOverwrite"), Path.Combine(folder, "Rock.m3u")), messages[0]);
 			Assert.Equal(new[] { "Rock.m3u", "Rock_1.m3u", "Rock_2.m3u" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
 			Assert.Equal(File.ReadAllText(Path.Combine(folder, "Rock.m3u")), File.ReadAllText(Path.Combine(folder, "Rock_2.m3u")));
+	formStart.Destroy();
 		}
 	}
 }

@@ -46,8 +46,11 @@ namespace iTunes2Spotify.Tests
 			iMessageBox.m_ThrowExceptionInsteadMessageBox = true;
 			foreach (string name in new[] { "m_registeredControls", "m_forms" })
 				((Hashtable)typeof(CSettings).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			Gtk.Window[] before = Gtk.Window.ListToplevels();
 			GLib.Timeout.Add(100, () => {
-				FormStart formStart = Gtk.Window.ListToplevels().OfType<FormStart>().Last(w => w.Visible);
+				FormStart formStart = Gtk.Window.ListToplevels().OfType<FormStart>().FirstOrDefault(w => w.Visible && !before.Contains(w));
+				if (formStart == null)
+					return true;
 				TestGtk.Field<CheckBox>(formStart, "ctrlCheckPublicPL").Checked = true;
 				TestGtk.Field<Gtk.Action>(formStart, "m_menuItem_Quit").Activate();
 				formStart.Destroy();
@@ -59,7 +62,7 @@ namespace iTunes2Spotify.Tests
 			DataSetSettings settings = new DataSetSettings();
 			settings.ReadXml(Path.Combine(config, Func.GetApplicationName(), "Settings.xml"));
 			Assert.Equal("True", settings.Setting.Single(s => ((string)s["Key"]).EndsWith("ctrlCheckPublicPL;Active")).Value);
-			Assert.Single(settings.Setting.Where(s => ((string)s["Key"]).EndsWith(";ClientSize")));
+			Assert.Single(settings.Setting, s => ((string)s["Key"]).EndsWith("FormStart;ClientSize"));
 		}
 	}
 }
