@@ -75,8 +75,10 @@ namespace SpotifyAPI.Web
         #region Profile
         public PrivateProfile GetPrivateProfile()
         {
+            // The e-mail is never empty, whatever account.xml says: an empty one would match an unregistered licence.
             XElement profile = LoadAccount().Root.Element("profile");
-            return new PrivateProfile { Id = (string)profile.Attribute("id"), Email = (string)profile.Attribute("email") };
+            string email = (string)profile.Attribute("email");
+            return new PrivateProfile { Id = (string)profile.Attribute("id"), Email = string.IsNullOrWhiteSpace(email) ? m_userName + "@localhost" : email };
         }
         #endregion
 
@@ -167,16 +169,7 @@ namespace SpotifyAPI.Web
                 }
                 else
                 {
-                    List<XElement> tracks = uris.Select(u => new XElement("track", new XAttribute("uri", u))).ToList();
-                    List<XElement> present = playlist.Elements("track").ToList();
-                    if (position.HasValue && position.Value < present.Count)
-                    {
-                        present[position.Value].AddBeforeSelf(tracks);
-                    }
-                    else
-                    {
-                        playlist.Add(tracks);
-                    }
+                    playlist.Add(uris.Select(u => new XElement("track", new XAttribute("uri", u))));
                     Save(account);
                 }
             }
@@ -214,10 +207,6 @@ namespace SpotifyAPI.Web
                 if (uris != null && uris.Count > 0)
                 {
                     device.SetAttributeValue("uri", uris[0]);
-                }
-                else if (!string.IsNullOrEmpty(contextUri))
-                {
-                    device.SetAttributeValue("uri", contextUri);
                 }
                 device.SetAttributeValue("is_playing", true);
                 Save(account);

@@ -147,13 +147,7 @@ namespace WMPLib
 
         private bool MediaExists()
         {
-            Uri uri;
-            if (Uri.TryCreate(m_url, UriKind.Absolute, out uri) && !uri.IsFile)
-            {
-                // A stream: nothing to check here.
-                return true;
-            }
-            return m_url.Length > 0 && File.Exists(uri != null ? uri.LocalPath : m_url);
+            return m_url.Length > 0 && File.Exists(m_url);
         }
         #endregion
     }

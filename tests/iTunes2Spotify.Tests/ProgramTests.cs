@@ -46,18 +46,20 @@ namespace iTunes2Spotify.Tests
 			iMessageBox.m_ThrowExceptionInsteadMessageBox = true;
 			foreach (string name in new[] { "m_registeredControls", "m_forms" })
 				((Hashtable)typeof(CSettings).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			CSettings.SetValue("AutoCheckUpdate", false);
 			Gtk.Window[] before = Gtk.Window.ListToplevels();
+			FormStart formStart = null;
 			GLib.Timeout.Add(100, () => {
-				FormStart formStart = Gtk.Window.ListToplevels().OfType<FormStart>().FirstOrDefault(w => w.Visible && !before.Contains(w));
+				formStart = Gtk.Window.ListToplevels().OfType<FormStart>().FirstOrDefault(w => w.Visible && !before.Contains(w));
 				if (formStart == null)
 					return true;
 				TestGtk.Field<CheckBox>(formStart, "ctrlCheckPublicPL").Checked = true;
 				TestGtk.Field<Gtk.Action>(formStart, "m_menuItem_Quit").Activate();
-				formStart.Destroy();
 				return false;
 			});
 
 			typeof(FormStart).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+			formStart.Destroy();
 
 			DataSetSettings settings = new DataSetSettings();
 			settings.ReadXml(Path.Combine(config, Func.GetApplicationName(), "Settings.xml"));

@@ -13,17 +13,10 @@ namespace iTunes2Spotify.Base.Export2Text
     /// </summary>
     public abstract class Export2TextBase
     {
-        #region Fields
-
-        protected FormStart m_formStart;
-
-        #endregion
-
         #region Constructor
 
         protected Export2TextBase(FormStart formStart)
         {
-            m_formStart = formStart;
         }
 
         #endregion

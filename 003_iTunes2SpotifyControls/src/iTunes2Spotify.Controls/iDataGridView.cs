@@ -212,12 +212,7 @@ namespace iTunes2Spotify.Controls
             if (type == typeof(bool))
             {
                 CellRendererToggle cellRendererToggle = new CellRendererToggle();
-                cellRendererToggle.Activatable = editable;
-                cellRendererToggle.Toggled += delegate (object o, ToggledArgs args)
-                {
-                    DataRow dataRow = GetDataRowFromPath(new TreePath(args.Path));
-                    dataRow[dataMember] = !(dataRow[dataMember] is bool && (bool)dataRow[dataMember]);
-                };
+                cellRendererToggle.Activatable = false;
                 cellRenderer = cellRendererToggle;
                 column.Alignment = 0.5f;
             }
