@@ -3,6 +3,7 @@ using iTunes2Spotify.Base.Data;
 using iTunes2Spotify.Controls;
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 
 namespace iTunes2Spotify
 {
@@ -138,7 +139,7 @@ namespace iTunes2Spotify
 
           if(CtrlDataGridView.DataTable.Columns[strDataMember].DataType == typeof(string))
           {
-            strRowFilter += string.Format(" OR {0} LIKE '%{1}%'", strDataMember, filterText.Replace("'", "''"));
+            strRowFilter += string.Format(" OR {0} LIKE '%{1}%'", strDataMember, Regex.Replace(filterText.Replace("'", "''"), @"[\[\]*%]", "[$0]"));
           }
         }
 

@@ -99,6 +99,8 @@ namespace iTunes2Spotify.Tests
 				Assert.Equal(2, Rows(grid));
 				filter.Text = "abba";
 				Assert.Equal(1, Rows(grid));
+				filter.Text = "b*[a";
+				Assert.Equal(0, Rows(grid));
 				filter.Text = "";
 				Assert.Equal(2, Rows(grid));
 				grid.Selection.SelectPath(new TreePath("0"));

@@ -117,5 +117,23 @@ namespace iTunes2Spotify.Tests
 			Assert.Equal(File.ReadAllText(Path.Combine(folder, "Rock.m3u")), File.ReadAllText(Path.Combine(folder, "Rock_2.m3u")));
 	formStart.Destroy();
 		}
+
+		[Fact]
+		public void SaveToFile_MacLibrary_LocalhostLocationsBecomeLocalPaths()
+		{
+			// iTunes on a Mac writes file://localhost/Users/me/...
+			string library = Path.Combine(TestGtk.NewTempDir(), "Library.xml");
+			File.WriteAllText(library, File.ReadAllText(TestGtk.DataFile("Library.xml")).Replace("file://localhost/C:/", "file://localhost/"));
+			FormStart formStart = TestGtk.StartProgram();
+			TestGtk.AnalyseAndCheck(formStart, library, "ctrlTreeViewPlaylistsFile", "Rock");
+			Assert.Equal("/Users/me/Music/iTunes/iTunes Media/", TestGtk.Field<Entry>(formStart, "ctrlMusicFolderLocal").Text);
+			TestGtk.Field<iComboBox>(formStart, "ctrlCBExportType").SelectedIndex = 1;
+			string folder = TestGtk.NewTempDir();
+
+			SaveToFile(formStart, folder, ResponseType.No);
+
+			Assert.StartsWith("/Users/me/Music/iTunes/iTunes Media/Music/", File.ReadAllText(Path.Combine(folder, "Rock.m3u")));
+			formStart.Destroy();
+		}
 	}
 }

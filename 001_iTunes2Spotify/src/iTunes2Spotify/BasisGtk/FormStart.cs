@@ -1023,8 +1023,10 @@ namespace iTunes2Spotify
                 {
                     newVersion = wc.DownloadString(WEBSITE + VERSION_JS);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    if (showMsgIfUsingLatestVersion)
+                        iMessageBox.ShowError(ex);
                 }
 
                 if (!string.IsNullOrEmpty(newVersion))

@@ -14,7 +14,7 @@ namespace iTunes2Spotify
     public partial class FormSpotifySearch : iForm
     {
         public FormSpotifySearch(FormStart formStart, CSpotifyHelper spotifyHelper, DataSetData.SearchResultsRow searchResultsRow)
-            : this(formStart, spotifyHelper, searchResultsRow != null ? searchResultsRow["Artist"].ToString() : string.Empty, searchResultsRow != null ? searchResultsRow["Album"].ToString() : string.Empty, searchResultsRow != null ? searchResultsRow.Name : string.Empty, spotifyHelper.GetPlaylistTrackRowFromSearchResultRow(searchResultsRow), searchResultsRow.IsPlaylistNull() ? string.Empty : searchResultsRow.Playlist)
+            : this(formStart, spotifyHelper, searchResultsRow != null ? searchResultsRow["Artist"].ToString() : string.Empty, searchResultsRow != null ? searchResultsRow["Album"].ToString() : string.Empty, searchResultsRow != null ? searchResultsRow.Name : string.Empty, spotifyHelper.GetPlaylistTrackRowFromSearchResultRow(searchResultsRow), searchResultsRow == null || searchResultsRow.IsPlaylistNull() ? string.Empty : searchResultsRow.Playlist)
         {
             m_searchResultsRow = searchResultsRow;
             ctrlBtnAdd.Visible = ctrlBtnSkipAlbum.Visible = ctrlBtnSkipArtist.Visible = ctrlCheckRemember.Visible = false;

@@ -63,6 +63,8 @@ namespace iTunes2Spotify.Base {
                // file://localhost/g:/iTunes%20Media/Music/...
                // --> strip off "file://localhost/" and let GetLocalPath do the rest
                location = location.Substring("file://localhost/".Length);
+               // file://localhost/Users/... (macOS, no drive letter) --> keep the leading slash
+               if (location.IndexOf(':') != 1) location = "/" + location;
                location = Uri.UnescapeDataString(((Uri)new UriTypeConverter().ConvertFromString(location)).LocalPath);
             } else if (location.StartsWith("file://")) {
                // local path
