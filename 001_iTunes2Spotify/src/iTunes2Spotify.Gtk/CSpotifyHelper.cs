@@ -461,6 +461,7 @@ namespace iTunes2Spotify
                         {
                             // Add tracks to playlist
                             List<string> spotifyURIs = new List<string>(playListTrackIDs);
+                            int addedTracks = playListTrackIDs.Count;
                             Log(string.Format(FormStart.GetMessageText("msgAddingTracks"), spotifyURIs.Count));
                             while (spotifyURIs.Count > MAX_ADD_PLAYLIST_TRACKS)
                             {
@@ -476,6 +477,7 @@ namespace iTunes2Spotify
                                 if (response.HasError())
                                 {
                                     Log(response.Error);
+                                    addedTracks -= trackIDs2.Count;
                                 }
                             }
                             if (spotifyURIs.Count > 0)
@@ -489,10 +491,10 @@ namespace iTunes2Spotify
                             }
                             else
                             {
-                                Log(string.Format(FormStart.GetMessageText("msgTracksAdded"), playListTrackIDs.Count));
-                                if (playListTrackIDs.Count != playlistsRow.ItemsCount)
+                                Log(string.Format(FormStart.GetMessageText("msgTracksAdded"), addedTracks));
+                                if (addedTracks != playlistsRow.ItemsCount)
                                 {
-                                    Log(string.Format(FormStart.GetMessageText("msgTracksSkipped"), playlistsRow.ItemsCount - playListTrackIDs.Count));
+                                    Log(string.Format(FormStart.GetMessageText("msgTracksSkipped"), playlistsRow.ItemsCount - addedTracks));
                                 }
                                 LogAddSeperator();
                             }
@@ -580,7 +582,7 @@ namespace iTunes2Spotify
         /// <summary>
         /// Logs you in Spotify using built-in login page.
         /// </summary>
-        public async void Logon()
+        public void Logon()
         {
             if (m_spotify == null)
             {
@@ -604,7 +606,7 @@ namespace iTunes2Spotify
                 try
                 {
                     // This will open the Spotify website in your browser
-                    m_spotify = await webApiFactory.GetWebApi();
+                    m_spotify = webApiFactory.GetWebApi().GetAwaiter().GetResult();
                     m_spotify.UseAutoRetry = true;
                     Log(FormStart.GetMessageText("msgLoginSuccessful"), true);
                     m_formStart.Present();
@@ -721,7 +723,7 @@ namespace iTunes2Spotify
             }
             else
             {
-                item = SearchTrackForMultipleArtists(item, artist, album, trackName);
+                item = SearchTrackForMultipleArtists(item, artist, album, trackName, ref searchString);
                 if (item == null)
                 {
                     return null;
@@ -743,10 +745,11 @@ namespace iTunes2Spotify
                     if (item.HasError())
                     {
                         Log(item.Error);
+                        return trackURIs;
                     }
                     if (item.Tracks.Items.Count == 0)
                     {
-                        item = SearchTrackForMultipleArtists(item, artist, album, trackName);
+                        item = SearchTrackForMultipleArtists(item, artist, album, trackName, ref searchString);
                         if (item == null)
                         {
                             return null;
@@ -778,10 +781,11 @@ namespace iTunes2Spotify
                     if (item.HasError())
                     {
                         Log(item.Error);
+                        return trackURIs;
                     }
                     if (item.Tracks.Items.Count == 0)
                     {
-                        item = SearchTrackForMultipleArtists(item, artist, album, trackName);
+                        item = SearchTrackForMultipleArtists(item, artist, album, trackName, ref searchString);
                         if (item == null)
                         {
                             return null;
@@ -804,10 +808,11 @@ namespace iTunes2Spotify
                         if (item.HasError())
                         {
                             Log(item.Error);
+                            return trackURIs;
                         }
                         if (item.Tracks.Items.Count == 0)
                         {
-                            item = SearchTrackForMultipleArtists(item, artist, album, trackName);
+                            item = SearchTrackForMultipleArtists(item, artist, album, trackName, ref searchString);
                             if (item == null)
                             {
                                 return null;
@@ -882,6 +887,11 @@ namespace iTunes2Spotify
                         if (item == null)
                         {
                             return null;
+                        }
+                        if (item.HasError())
+                        {
+                            Log(item.Error);
+                            break;
                         }
                         foreach (FullTrack track in item.Tracks.Items)
                         {
@@ -1014,7 +1024,7 @@ namespace iTunes2Spotify
                                             message = string.Format(FormStart.GetMessageText("msgAssumingSameTrack"), trackName, track.Name);
                                             if (compareArtistString.ToUpper() != artist.ToUpper())
                                             {
-                                                message = string.Format(FormStart.GetMessageText("msgAssumingSameArtists"), artist, compareArtistString);
+                                                message += Environment.NewLine + string.Format(FormStart.GetMessageText("msgAssumingSameArtists"), artist, compareArtistString);
                                             }
                                             if (!string.IsNullOrEmpty(album) &&
                                                 compareAlbumString.ToUpper() != album.ToUpper())
@@ -1095,9 +1105,10 @@ namespace iTunes2Spotify
             return trackURIs;
         }
 
-        private SearchItem SearchTrackForMultipleArtists(SearchItem item, string artist, string album, string trackName)
+        private SearchItem SearchTrackForMultipleArtists(SearchItem item, string artist, string album, string trackName, ref string searchString)
         {
             string origArtist = artist;
+            SearchItem origItem = item;
             foreach (string s in ARTISTS_SEPARATORS)
             {
                 if (item.Tracks.Items.Count > 0)
@@ -1118,7 +1129,7 @@ namespace iTunes2Spotify
                     {
                         Log(string.Format(FormStart.GetMessageText("msgSearching"), string.Format(FormStart.GetMessageText("msgArtistTrack"), origArtist, trackName)));
                     }
-                    string searchString = BuildSearchString(artist, album, trackName, null);
+                    searchString = BuildSearchString(artist, album, trackName, null);
                     Log(string.Format(FormStart.GetMessageText("msgSearchString"), searchString));
                     item = SearchTrack(searchString, MAX_GET_SEARCH_RESULTS);
                     if (item == null)
@@ -1128,7 +1139,7 @@ namespace iTunes2Spotify
                     if (item.HasError())
                     {
                         Log(item.Error);
-                        break;
+                        return origItem;
                     }
                     if (item.Tracks.Items.Count == 0)
                     {
@@ -1145,6 +1156,7 @@ namespace iTunes2Spotify
                         if (item.HasError())
                         {
                             Log(item.Error);
+                            return origItem;
                         }
                     }
                 }
@@ -1435,6 +1447,7 @@ namespace iTunes2Spotify
                 if (items.HasError())
                 {
                     Log(items.Error);
+                    break;
                 }
                 playlists.AddRange(items.Items);
                 offset += MAX_GET_SEARCH_RESULTS;
@@ -1492,6 +1505,7 @@ namespace iTunes2Spotify
                 if (items.HasError())
                 {
                     Log(items.Error);
+                    break;
                 }
                 foreach (var i in items.Items)
                 {
