@@ -1,6 +1,6 @@
 // Stand-in for the SpotifyAPI.Web client library (SpotifyAPI.Web.Auth): the sign-in.
-// There is no browser login here: GetWebApi answers at once (a completed task, so the caller's `await`
-// goes on synchronously) with the stand-in account's SpotifyWebAPI and a token valid for an hour.
+// There is no browser login here: GetWebApi answers at once (a completed task) with the stand-in
+// account's SpotifyWebAPI and a token valid for an hour.
 using System;
 using System.Threading.Tasks;
 using SpotifyAPI.Web.Enums;
