@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using Xunit;
 
 namespace iTunes2Spotify.Controls.Tests
@@ -38,6 +39,22 @@ namespace iTunes2Spotify.Controls.Tests
                 Exception ex = Assert.Throws<Exception>(() => ControlHelper.SetPropertyValue(tree, "NoSuchProperty", "1"));
                 Assert.Contains("doesn't implement the property 'NoSuchProperty'", ex.Message);
                 Assert.Throws<Exception>(() => ControlHelper.GetPropertyValue(tree, "NoSuchProperty"));
+            }
+        }
+
+        [Fact]
+        public void TranslateControl_TranslatesADropDownButtonAndItsItems()
+        {
+            using (ToolStrip toolStrip = new ToolStrip())
+            {
+                ToolStripDropDownButton button = new ToolStripDropDownButton { Name = "lblSaveAs" };
+                button.DropDownItems.Add(new ToolStripMenuItem { Name = "ctrlBtnOpen" });
+                toolStrip.Items.Add(button);
+
+                ControlHelper.TranslateControl(toolStrip);
+
+                Assert.Equal("Save as", button.Text);
+                Assert.Equal("_Open", button.DropDownItems[0].Text);
             }
         }
     }

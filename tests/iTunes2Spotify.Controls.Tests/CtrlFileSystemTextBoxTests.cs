@@ -52,5 +52,15 @@ namespace iTunes2Spotify.Controls.Tests
                 Assert.Equal(ValidationEvent_Validation.Valid, box.IsPathValid);
             }
         }
+
+        [Fact]
+        public void CreateDirectoryIfNecessary_BareFileName_CreatesNothing()
+        {
+            using (CtrlFileSystemTextBox box = new CtrlFileSystemTextBox { DialogType = CtrlFileSystemTextBox_DialogTypes.Save, AllowNonexistingFile = true })
+            {
+                box.Text = "Playlist.csv";
+                Assert.False(box.CreateDirectoryIfNecessary());
+            }
+        }
     }
 }

@@ -13,6 +13,12 @@ namespace iTunes2Spotify.Controls.Tests
                 OnKeyPress(e);
                 return !e.Handled;
             }
+
+            public void Press(Keys key)
+            {
+                Message msg = new Message();
+                ProcessCmdKey(ref msg, key);
+            }
         }
 
         static string DecimalSeparator => CtrlNumericTextBox.NumberFormatInfo.NumberDecimalSeparator;
@@ -56,7 +62,7 @@ namespace iTunes2Spotify.Controls.Tests
         [Fact]
         public void EmptyOrInvalidText_GivesNullValueUnlessNullIsAllowed()
         {
-            using (CtrlNumericTextBox box = new CtrlNumericTextBox { ValueType = CtrlNumericTextBox_ValueTypes.Int64 })
+            using (NumericTextBox box = new NumericTextBox { ValueType = CtrlNumericTextBox_ValueTypes.Int64, InterceptArrowKeys = true })
             {
                 box.Value = "abc";
                 Assert.Equal("0", box.Text);
@@ -66,6 +72,10 @@ namespace iTunes2Spotify.Controls.Tests
                 box.Value = null;
                 Assert.Equal(string.Empty, box.Text);
                 Assert.Null(box.Value);
+
+                // an empty box counts up from zero
+                box.Press(Keys.Up);
+                Assert.Equal(1L, box.ValueInt64);
             }
         }
     }

@@ -549,7 +549,7 @@ namespace iTunes2Spotify.Controls
                         // for the sake of error detection, we simulate
                         // a possible cast from double to decimal, then
                         // cast it back... 
-                        Convert.ToDecimal(dErrorCheck.ToString());
+                        Convert.ToDecimal(dErrorCheck);
                         m_oValue = dErrorCheck;
                     }
                     else
@@ -601,7 +601,7 @@ namespace iTunes2Spotify.Controls
             }
             else // no min/max values to test but we still need to make sure value is in Decimal range
             {
-                try { decimal dTest = decimal.Parse(m_oValue.ToString()); }
+                try { decimal dTest = Convert.ToDecimal(m_oValue); }
                 catch { m_oValue = 0; }
             }
 
@@ -656,13 +656,16 @@ namespace iTunes2Spotify.Controls
                 // wanted to do it from the keypress event, but systemkeys dont generate keypress events...
                 if (keyData == Keys.Up || keyData == Keys.Down)
                 {
+                    // an empty value counts from zero
+                    if (this.Value == null)
+                        this.Value = 0;
                     double dIncrement = this.Increment;
                     if (keyData == Keys.Down)
                     {
                         dIncrement = dIncrement * -1;
                         // if negatives are not allowed, stop at zero.
-                        if (this.Negatives == false && this.ValueDouble == 0)
-                            dIncrement = 0;
+                        if (this.Negatives == false && this.ValueDouble + dIncrement < 0)
+                            dIncrement = -this.ValueDouble;
                     }
                     switch (this.ValueType)
                     {

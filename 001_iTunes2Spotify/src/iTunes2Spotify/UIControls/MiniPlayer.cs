@@ -447,7 +447,7 @@ namespace iTunes2Spotify.Controls
 
                 if (m_mediaPlayer.settings.volume == 0)
                 {
-                    MiniPlayer.StopMediaPlayer();
+                    m_currentMiniPlayer.Stop();
                     m_mediaPlayer.settings.volume = DEFAULT_VOLUME;
                     m_mediaPlayerIsFadingOut = false;
 

@@ -305,14 +305,11 @@ namespace iTunes2Spotify.Controls
                     // set translated tot the control
                     SetText(ctrl, text);
                 }
-                else
+                if (ctrl is ToolStripDropDownButton)
                 {
-                    if (ctrl is ToolStripDropDownButton)
+                    foreach (ToolStripItem item in ((ToolStripDropDownButton)ctrl).DropDownItems)
                     {
-                        foreach (ToolStripItem item in ((ToolStripDropDownButton)ctrl).DropDownItems)
-                        {
-                            TranslateControl(item, item.Name);
-                        }
+                        TranslateControl(item, item.Name);
                     }
                 }
             }

@@ -607,14 +607,13 @@ namespace iTunes2Spotify.Controls
                         if (this.ctrlTextBox.ForeColor != this.m_invalidPathColor)
                         {
                             this.ctrlTextBox.ForeColor = this.m_invalidPathColor;
-
-                            m_isPathValid = ValidationEvent_Validation.Invalid;
-                            if (this.PathValidationChanged != null)
-                            {
-                                ValidationEventArgs validationEvent = new ValidationEventArgs();
-                                validationEvent.Validation = this.m_isPathValid;
-                                this.PathValidationChanged(this, validationEvent);
-                            }
+                        }
+                        m_isPathValid = ValidationEvent_Validation.Invalid;
+                        if (this.PathValidationChanged != null)
+                        {
+                            ValidationEventArgs validationEvent = new ValidationEventArgs();
+                            validationEvent.Validation = this.m_isPathValid;
+                            this.PathValidationChanged(this, validationEvent);
                         }
                     }
                 }
@@ -693,7 +692,7 @@ namespace iTunes2Spotify.Controls
         public FileStream GetFileStream()
         {
             if (File.Exists(this.ctrlTextBox.Text.Trim()))
-                return new FileStream(this.ctrlTextBox.Text, FileMode.Open);
+                return new FileStream(this.ctrlTextBox.Text.Trim(), FileMode.Open);
 
             return null;
         }
@@ -731,11 +730,11 @@ namespace iTunes2Spotify.Controls
                         path = this.InitialDirectory + fullPath.Substring(0, fullPath.LastIndexOf('\\'));
                     }
                 }
-                else
+                else if (fullPath.LastIndexOf('\\') != -1)
                 {
                     path = fullPath.Substring(0, fullPath.LastIndexOf('\\'));
                 }
-                if (!Directory.Exists(path))
+                if (path.Length > 0 && !Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
                     result = true;
