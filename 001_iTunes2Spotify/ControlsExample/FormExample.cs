@@ -217,6 +217,8 @@ namespace iTunes2Spotify.ControlsExample
 
         private void LoadLibrary(string path)
         {
+            // the tree lets go of the old rows before they are cleared
+            ctrlTreeViewPlaylists.Nodes.Clear();
             m_dataSetiTunesLibrary.Clear();
 
             try
