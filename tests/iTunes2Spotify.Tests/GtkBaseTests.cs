@@ -97,7 +97,7 @@ namespace iTunes2Spotify.Tests
 		}
 
 		[Fact]
-		public void SetPropertyValue_SetsByReflection_UnknownPropertyIsAnError()
+		public void SetPropertyValue_SetsByReflection_UnknownPropertyIsAnError_NullPropertyReadsAsNull()
 		{
 			TestGtk.Init();
 			iMessageBox.m_ThrowExceptionInsteadMessageBox = true;
@@ -113,6 +113,7 @@ namespace iTunes2Spotify.Tests
 			Assert.True(check.Checked);
 			Exception error = Assert.ThrowsAny<Exception>(() => ControlHelper.SetPropertyValue(check, "NoSuchProperty", "1"));
 			Assert.Contains("NoSuchProperty", error.Message);
+			Assert.Null(ControlHelper.GetPropertyValue(check, "TooltipText"));
 		}
 
 		[Fact]
@@ -164,6 +165,20 @@ namespace iTunes2Spotify.Tests
 
 			Assert.Equal(ValidationEvent_Validation.Valid, folder.IsPathValid);
 			Assert.Equal(ValidationEvent_Validation.NotValid, file.IsPathValid);
+		}
+
+		[Fact]
+		public void CtrlFileSystemTextBox_CreateDirectoryIfNecessary_BareFileName_RelativeToDefaultCreatesInitialDirectory()
+		{
+			TestGtk.Init();
+			string dir = Path.Combine(TestGtk.NewTempDir(), "new");
+			var box = new CtrlFileSystemTextBox { AllowNonexistingFile = true, InitialDirectory = dir };
+			box.Text = "export.csv";
+
+			Assert.False(box.CreateDirectoryIfNecessary());
+			box.RelativeToDefault = true;
+			Assert.True(box.CreateDirectoryIfNecessary());
+			Assert.True(Directory.Exists(dir));
 		}
 	}
 }

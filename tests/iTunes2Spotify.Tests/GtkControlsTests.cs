@@ -170,7 +170,7 @@ namespace iTunes2Spotify.Tests
 		}
 
 		[Fact]
-		public void iDataGridView_SearchResults_TimeSpanShownAsTimeOfDay_NullValue_EditsWrittenBack()
+		public void iDataGridView_SearchResults_TimeSpanShownAsTimeOfDay_NullValue_EditsWrittenBack_WrongTypeReported()
 		{
 			TestGtk.Init();
 			DataSetData data = new DataSetData();
@@ -186,12 +186,16 @@ namespace iTunes2Spotify.Tests
 			grid.AddColumn("Artist", null, null, null, null, true, null, 2);
 			grid.AddColumn("Duration", typeof(TimeSpan), null, "HH:mm:ss", null, false, null, 1);
 			grid.AddColumn("SpotifyID", null, null, null, "<skip>", false, null, 2);
+			grid.AddColumn("CreationDate", typeof(DateTime), null, null, null, true);
 			grid.DataMember = "SearchResults";
 
 			Assert.Equal("00:04:18", Cell(grid, "Duration", 0));
 			Assert.Equal("<skip>", Cell(grid, "SpotifyID", 0));
 			GLib.Signal.Emit(grid.Columns[0].CellRenderers[0], "edited", "0", "Oasis & Friends");
 			Assert.Equal("Oasis & Friends", row.Artist);
+			object created = row["CreationDate"];
+			Assert.Single(TestGtk.AnswerMessageBoxes(ResponseType.Ok, () => GLib.Signal.Emit(grid.Columns[3].CellRenderers[0], "edited", "0", "")));
+			Assert.Equal(created, row["CreationDate"]);
 		}
 
 		[Fact]
@@ -227,6 +231,13 @@ namespace iTunes2Spotify.Tests
 			File.Delete(file);
 			Exception error = Assert.ThrowsAny<Exception>(() => player.Play());
 			Assert.Equal(string.Format(ControlHelper.GetMessageText("msgFileNotFound"), file), error.Message);
+
+			// A missing file while a track plays: the player stops.
+			File.WriteAllText(file, "mp3");
+			player.Play();
+			File.Delete(file);
+			Assert.Single(TestGtk.AnswerMessageBoxes(ResponseType.Ok, player.Play));
+			Assert.True(play.Visible);
 
 			track["Location"] = DBNull.Value;
 			player.Play();

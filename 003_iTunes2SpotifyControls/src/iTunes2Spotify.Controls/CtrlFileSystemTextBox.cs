@@ -223,6 +223,7 @@ namespace iTunes2Spotify.Controls
                                     catch (Exception ex)
                                     {
                                         iMessageBox.ShowError(ex.Message, ex.Source);
+                                        folderBrowser.Destroy();
                                         return;
                                     }
                                     if (Directory.Exists(s))
@@ -296,6 +297,8 @@ namespace iTunes2Spotify.Controls
                                 catch (Exception ex)
                                 {
                                     iMessageBox.ShowError(ex.Message, ex.Source);
+                                    dialog.Destroy();
+                                    dialog.Dispose();
                                     return;
                                 }
                                 if (Directory.Exists(filename))
@@ -380,7 +383,7 @@ namespace iTunes2Spotify.Controls
                     if ((DialogType != CtrlFileSystemTextBox_DialogTypes.Directory && File.Exists(fullpath) == false) ||
                         (DialogType == CtrlFileSystemTextBox_DialogTypes.Directory && Directory.Exists(fullpath) == false))
                     {
-                        fullpath = m_initialDirectory + fullpath;
+                        fullpath = System.IO.Path.Combine(m_initialDirectory, fullpath);
                     }
                 }
                 if (ctrlTextBox.Text.Length > 0)
@@ -438,7 +441,7 @@ namespace iTunes2Spotify.Controls
                     {
                         if (Exists(pfad, false) == false)
                         {
-                            pfad = m_initialDirectory + pfad;
+                            pfad = System.IO.Path.Combine(m_initialDirectory, pfad);
                         }
                     }
 
@@ -458,10 +461,13 @@ namespace iTunes2Spotify.Controls
                         }
 
                     }
-                    else if (m_currentColor.Equal(m_invalidPathColor) == false)
+                    else
                     {
-                        m_currentColor = m_invalidPathColor;
-                        ctrlTextBox.ModifyText(StateType.Normal, m_invalidPathColor);
+                        if (m_currentColor.Equal(m_invalidPathColor) == false)
+                        {
+                            m_currentColor = m_invalidPathColor;
+                            ctrlTextBox.ModifyText(StateType.Normal, m_invalidPathColor);
+                        }
                         m_isPathValid = ValidationEvent_Validation.NotValid;
                         if (PathValidationChanged != null)
                         {
@@ -515,7 +521,7 @@ namespace iTunes2Spotify.Controls
         public FileStream GetFileStream()
         {
             if (File.Exists(ctrlTextBox.Text.Trim()) == true)
-                return new FileStream(ctrlTextBox.Text, FileMode.Open);
+                return new FileStream(ctrlTextBox.Text.Trim(), FileMode.Open);
             else
                 return null;
         }
@@ -536,7 +542,7 @@ namespace iTunes2Spotify.Controls
                 {
                     directoryToCreate = directories;
                 }
-                else if (RelativeToDefault == true && directories.IndexOf(System.IO.Path.VolumeSeparatorChar) != -1)
+                else if (RelativeToDefault == true && System.IO.Path.IsPathRooted(directories) == false)
                 {
                     if (directories.LastIndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                     {
@@ -550,7 +556,7 @@ namespace iTunes2Spotify.Controls
                 }
                 else
                 {
-                    directoryToCreate = System.IO.Path.GetDirectoryName(directories);
+                    directoryToCreate = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(directories));
                 }
 
                 if (Directory.Exists(directoryToCreate) == false)

@@ -77,6 +77,11 @@ namespace iTunes2Spotify.Controls
 
             this.StopPlayTimer();
 
+            if (m_currentMiniPlayer == this)
+            {
+                m_currentMiniPlayer = null;
+            }
+
             base.Dispose();
         }
 
@@ -158,6 +163,10 @@ namespace iTunes2Spotify.Controls
                         this.ctrlTrackBar.Sensitive = !this.m_playingPlaylistTracksRow.IsDurationNull();
 
                         this.StartPlayTimer();
+                    }
+                    else
+                    {
+                        this.Stop();
                     }
                 }
                 else
@@ -498,7 +507,14 @@ namespace iTunes2Spotify.Controls
 
                 if (m_mediaPlayer.settings.volume == 0)
                 {
-                    MiniPlayer.StopMediaPlayer();
+                    if (m_currentMiniPlayer != null)
+                    {
+                        m_currentMiniPlayer.Stop();
+                    }
+                    else
+                    {
+                        MiniPlayer.StopMediaPlayer();
+                    }
                     m_mediaPlayer.settings.volume = DEFAULT_VOLUME;
                     m_mediaPlayerIsFadingOut = false;
 

@@ -119,7 +119,7 @@ namespace iTunes2Spotify.Controls
         public static void ShowErrorAndExitApplication(Exception ex, string kontext)
         {
             iMessageBox.ShowError(ex, kontext);
-            System.Environment.Exit(0);
+            System.Environment.Exit(1);
         }
 
         /// <summary>

@@ -222,7 +222,14 @@ namespace iTunes2Spotify.Controls
                 cellRendererText.Editable = editable;
                 cellRendererText.Edited += delegate (object o, EditedArgs args)
                 {
-                    GetDataRowFromPath(new TreePath(args.Path))[dataMember] = args.NewText;
+                    try
+                    {
+                        GetDataRowFromPath(new TreePath(args.Path))[dataMember] = args.NewText;
+                    }
+                    catch (Exception ex)
+                    {
+                        iMessageBox.ShowError(ex);
+                    }
                 };
                 cellRenderer = cellRendererText;
             }

@@ -164,6 +164,8 @@ namespace iTunes2Spotify.Controls
         /// <returns> Converted value as string </returns>
         public static string ConvertToString(object value)
         {
+            if (value == null)
+                return null;
             var strValue = value.ToString();
             if (value.GetType() == typeof (Point))
             {
@@ -248,8 +250,7 @@ namespace iTunes2Spotify.Controls
                 switch (propertyName)
                 {
                     case "Location":
-                        if (control.GdkWindow != null && (control.GdkWindow.State == WindowState.Fullscreen ||
-                                                          control.GdkWindow.State == WindowState.Maximized))
+                        if (control.GdkWindow != null && (control.GdkWindow.State & (WindowState.Fullscreen | WindowState.Maximized)) != 0)
                         {
                             // If form is fullscreen or maximized then don't save it's position. Keep the values before.
                             return null;
@@ -279,8 +280,7 @@ namespace iTunes2Spotify.Controls
                         }
                     case "ClientSize":
 
-                        if (control.GdkWindow != null && (control.GdkWindow.State == WindowState.Fullscreen ||
-                                                          control.GdkWindow.State == WindowState.Maximized))
+                        if (control.GdkWindow != null && (control.GdkWindow.State & (WindowState.Fullscreen | WindowState.Maximized)) != 0)
                         {
                             // If form is fullscreen or maximized then don't save it's size. Keep the values before.
                             return null;
