@@ -285,10 +285,10 @@ namespace iTunes2Spotify.Controls
                     }
                     else
                     {
-                        bool skip = true;
+                        bool searching = true;
                         if (filename.IndexOf(System.IO.Path.DirectorySeparatorChar) >= 0)
                         {
-                            while (skip)
+                            while (searching)
                             {
                                 try
                                 {
@@ -304,11 +304,11 @@ namespace iTunes2Spotify.Controls
                                 if (Directory.Exists(filename))
                                 {
                                     dialog.InitialDirectory = filename;
-                                    skip = false;
+                                    searching = false;
                                 }
                                 else if (filename == null || filename.IndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                                 {
-                                    skip = false;
+                                    searching = false;
                                     if (Directory.Exists(ctrlTextBox.Text))
                                         dialog.InitialDirectory = ctrlTextBox.Text;
                                     else
