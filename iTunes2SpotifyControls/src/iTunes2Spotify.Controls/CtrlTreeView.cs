@@ -269,10 +269,10 @@ namespace iTunes2Spotify.Controls
                     {
                         // Add sub node...
                         object[] values = { playlistsSubRow, false, string.Format("{0} ({1:N0})", playlistsSubRow.Name, playlistsSubRow.ItemsCount), GetImageKey(playlistsSubRow) };
-                        TreeIter node1 = (node != null) ? m_treeStore.AppendValues(node.Value, values) : m_treeStore.AppendValues(values);
+                        TreeIter subNode = (node != null) ? m_treeStore.AppendValues(node.Value, values) : m_treeStore.AppendValues(values);
 
                         // and assign sub collections recursiv...
-                        FillTreeViewSubNodes(playlistsDataTable, node1);
+                        FillTreeViewSubNodes(playlistsDataTable, subNode);
                     }
                 }
             }
