@@ -432,10 +432,10 @@ namespace iTunes2Spotify.Controls
             {
                 m_mediaPlayerIsFadingOut = true;
 
-                Timer playTimer = new Timer { Interval = 100 };
-                playTimer.Elapsed += FadeoutTimer_Elapsed;
+                Timer fadeoutTimer = new Timer { Interval = 100 };
+                fadeoutTimer.Elapsed += FadeoutTimer_Elapsed;
 
-                playTimer.Start();
+                fadeoutTimer.Start();
             }
         }
 
@@ -451,9 +451,9 @@ namespace iTunes2Spotify.Controls
                     m_mediaPlayer.settings.volume = DEFAULT_VOLUME;
                     m_mediaPlayerIsFadingOut = false;
 
-                    Timer playTimer = (Timer)sender;
-                    playTimer.Stop();
-                    playTimer.Dispose();
+                    Timer fadeoutTimer = (Timer)sender;
+                    fadeoutTimer.Stop();
+                    fadeoutTimer.Dispose();
                 }
             }
         }
