@@ -159,12 +159,12 @@ namespace iTunes2Spotify.Controls
                     if (playlistsSubRow.ItemsCount > 0)
                     {
                         // Add sub node...
-                        TreeNode node1 = ((node != null) ? node.Nodes : Nodes).Add(string.Format("{0} ({1:N0})", playlistsSubRow.Name, playlistsSubRow.ItemsCount));
-                        node1.Tag = playlistsSubRow;
-                        node1.ImageKey = node1.SelectedImageKey = GetImageKey(playlistsSubRow);
+                        TreeNode subNode = ((node != null) ? node.Nodes : Nodes).Add(string.Format("{0} ({1:N0})", playlistsSubRow.Name, playlistsSubRow.ItemsCount));
+                        subNode.Tag = playlistsSubRow;
+                        subNode.ImageKey = subNode.SelectedImageKey = GetImageKey(playlistsSubRow);
 
                         // and assign sub collections recursiv...
-                        FillTreeViewSubNodes(playlistsDataTable, node1);
+                        FillTreeViewSubNodes(playlistsDataTable, subNode);
                     }
                 }
             }
