@@ -285,10 +285,10 @@ namespace iTunes2Spotify.Controls
                     }
                     else
                     {
-                        bool searching = true;
+                        bool canUpDir = true;
                         if (filename.IndexOf(System.IO.Path.DirectorySeparatorChar) >= 0)
                         {
-                            while (searching)
+                            while (canUpDir)
                             {
                                 try
                                 {
@@ -304,11 +304,11 @@ namespace iTunes2Spotify.Controls
                                 if (Directory.Exists(filename))
                                 {
                                     dialog.InitialDirectory = filename;
-                                    searching = false;
+                                    canUpDir = false;
                                 }
                                 else if (filename == null || filename.IndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                                 {
-                                    searching = false;
+                                    canUpDir = false;
                                     if (Directory.Exists(ctrlTextBox.Text))
                                         dialog.InitialDirectory = ctrlTextBox.Text;
                                     else
