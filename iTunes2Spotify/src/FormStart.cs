@@ -280,10 +280,10 @@ namespace iTunes2Spotify
                 m_menuItem_About.Visible = false;
                 IgeMacMenu.MenuBar = ctrlMenubar;
 
-                var quitItem = new Gtk.MenuItem();
-                IgeMacMenu.QuitMenuItem = quitItem;
+                var menuItem = new Gtk.MenuItem();
+                IgeMacMenu.QuitMenuItem = menuItem;
 
-                quitItem.Activated += m_menuItem_Quit_Click;
+                menuItem.Activated += m_menuItem_Quit_Click;
                 var groups = new ArrayList();
                 groups.Add(new List<Action> { m_menuItem_About });
                 groups.Add(new List<Action> { m_menuItem_ManageSearchResults, m_menuItem_ManageArtistsToSkip, m_menuItem_ManageAlbumsToSkip });
@@ -294,10 +294,10 @@ namespace iTunes2Spotify
                     IgeMacMenuGroup group = IgeMacMenu.AddAppMenuGroup();
                     foreach (Action item in list)
                     {
-                        quitItem = new Gtk.MenuItem();
-                        quitItem.Data.Add("Action", item);
-                        quitItem.Activated += MenuItem_Activated;
-                        group.AddMenuItem(quitItem, item.Label);
+                        menuItem = new Gtk.MenuItem();
+                        menuItem.Data.Add("Action", item);
+                        menuItem.Activated += MenuItem_Activated;
+                        group.AddMenuItem(menuItem, item.Label);
                     }
                 }
 
