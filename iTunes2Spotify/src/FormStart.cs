@@ -796,7 +796,7 @@ namespace iTunes2Spotify
 
         private void ctrlDataGridViewTracks_CurrentCellChanged(object sender, EventArgs e)
         {
-            ctrlMiniPlayer.SelectedPlaylistTracksRow = GetCurrentPlaylistItemsRow();
+            ctrlMiniPlayer.SelectedPlaylistTracksRow = GetCurrentPlaylistTracksRow();
         }
 
         private void ctrlDataGridViewTracks_CellDoubleClick(object o, RowActivatedArgs args)
@@ -858,7 +858,7 @@ namespace iTunes2Spotify
             }
         }
 
-        private DataSetiTunesLibrary.PlaylistTracksRow GetCurrentPlaylistItemsRow()
+        private DataSetiTunesLibrary.PlaylistTracksRow GetCurrentPlaylistTracksRow()
         {
             return (DataSetiTunesLibrary.PlaylistTracksRow)ctrlDataGridViewTracks.SelectedDataRow;
         }
