@@ -103,10 +103,10 @@ namespace iTunes2Spotify
       if (CtrlDataGridView.SelectedDataRows.Count > 0)
       {
         var pathSelectAfterDelete = CtrlDataGridView.GetPathFromDataRow(CtrlDataGridView.SelectedDataRows[0]);
-        foreach (DataRow drvData in CtrlDataGridView.SelectedDataRows)
+        foreach (DataRow drData in CtrlDataGridView.SelectedDataRows)
         {
-          CtrlDataGridView.RemoveRow(drvData);
-          drvData.Delete();
+          CtrlDataGridView.RemoveRow(drData);
+          drData.Delete();
         }
 
         CtrlDataGridView.Selection.SelectPath(pathSelectAfterDelete);
