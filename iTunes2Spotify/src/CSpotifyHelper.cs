@@ -1224,8 +1224,8 @@ namespace iTunes2Spotify
 
         private bool AreTimeSpansSimilar(long milliseconds1, long milliseconds2, int millisecondsAllowedToDiffer)
         {
-            milliseconds1 = (long)Math.Floor((decimal)milliseconds1 / MAX_TOTAL_SEARCH_RESULTS) * 1000;
-            milliseconds2 = (long)Math.Floor((decimal)milliseconds2 / MAX_TOTAL_SEARCH_RESULTS) * 1000;
+            milliseconds1 = (long)Math.Floor((decimal)milliseconds1 / 1000) * 1000;
+            milliseconds2 = (long)Math.Floor((decimal)milliseconds2 / 1000) * 1000;
             return GetTimeSpansDifference(milliseconds1, milliseconds2) <= millisecondsAllowedToDiffer;
         }
 
