@@ -421,11 +421,11 @@ namespace iTunes2Spotify
                         {
                             playlistID = simplePlaylist.Id;
                             int iFound = 0;
-                            foreach (string ur in GetTrackURIsFromPlaylist(playlistID, simplePlaylist.Name))
+                            foreach (string trackURI in GetTrackURIsFromPlaylist(playlistID, simplePlaylist.Name))
                             {
-                                if (playListTrackIDs.Contains(ur))
+                                if (playListTrackIDs.Contains(trackURI))
                                 {
-                                    playListTrackIDs.Remove(ur);
+                                    playListTrackIDs.Remove(trackURI);
                                     iFound++;
                                 }
                             }
@@ -465,19 +465,19 @@ namespace iTunes2Spotify
                             Log(string.Format(FormStart.GetMessageText("msgAddingTracks"), spotifyURIs.Count));
                             while (spotifyURIs.Count > MAX_ADD_PLAYLIST_TRACKS)
                             {
-                                List<string> trackIDs2 = new List<string>();
+                                List<string> trackURIs = new List<string>();
                                 for (int i = 0; i < MAX_ADD_PLAYLIST_TRACKS; i++)
                                 {
-                                    trackIDs2.Add(spotifyURIs[0]);
+                                    trackURIs.Add(spotifyURIs[0]);
                                     spotifyURIs.RemoveAt(0);
                                 }
 
                                 CheckTokenTimeout();
-                                response = m_spotify.AddPlaylistTracks(m_profile.Id, playlistID, trackIDs2);
+                                response = m_spotify.AddPlaylistTracks(m_profile.Id, playlistID, trackURIs);
                                 if (response.HasError())
                                 {
                                     Log(response.Error);
-                                    addedTracks -= trackIDs2.Count;
+                                    addedTracks -= trackURIs.Count;
                                 }
                             }
                             if (spotifyURIs.Count > 0)
