@@ -1353,7 +1353,7 @@ namespace iTunes2Spotify
         /// Searches Spotify for tracks matching the search string.
         /// </summary>
         /// <param name="searchString">The item name to search for.</param>
-        public SearchItem SearchTrack(string searchString, int limit = 50, int offset = 0)
+        public SearchItem SearchTrack(string searchString, int limit = MAX_GET_SEARCH_RESULTS, int offset = 0)
         {
             try
             {

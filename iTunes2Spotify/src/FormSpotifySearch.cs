@@ -465,7 +465,7 @@ namespace iTunes2Spotify
             if (!string.IsNullOrWhiteSpace(searchString))
             {
                 int spotifyMaxResult = (int)ctrlMaxResults.Value;
-                int limit = Math.Min(spotifyMaxResult, 50);
+                int limit = Math.Min(spotifyMaxResult, CSpotifyHelper.MAX_GET_SEARCH_RESULTS);
                 int offset = 0;
                 int currentCount;
 
@@ -492,11 +492,11 @@ namespace iTunes2Spotify
                         }
 
                         offset += limit;
-                        limit = Math.Min(spotifyMaxResult - offset, 50);
+                        limit = Math.Min(spotifyMaxResult - offset, CSpotifyHelper.MAX_GET_SEARCH_RESULTS);
                     }
 
                 }
-                while (currentCount == 50 && limit > 0);
+                while (currentCount == CSpotifyHelper.MAX_GET_SEARCH_RESULTS && limit > 0);
             }
 
             ctrlDataGridViewTracks.FillDataGridView();
