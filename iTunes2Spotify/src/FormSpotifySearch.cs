@@ -26,7 +26,7 @@ namespace iTunes2Spotify
         }
 
         private CSpotifyHelper m_spotifyHelper = null;
-        private FormStart m_fortStart = null;
+        private FormStart m_formStart = null;
         private DataSetData.SearchResultsRow m_searchResultsRow = null;
         private MiniPlayer ctrlMiniPlayer;
         private Frame ctrlGBiTunesTrack;
@@ -94,7 +94,7 @@ namespace iTunes2Spotify
             ctrlAnything.Activated += ctrlBtnSearch_Click;
             ctrlMaxResults.Activated += ctrlBtnSearch_Click;
 
-            m_fortStart = formStart;
+            m_formStart = formStart;
             m_spotifyHelper = spotifyHelper;
             m_playlist = playlist;
 
@@ -270,7 +270,7 @@ namespace iTunes2Spotify
                     currentControl.Sensitive = false;
                 }
             }
-            m_fortStart.Application_DoEvents();
+            m_formStart.Application_DoEvents();
 
             Search();
 
@@ -300,7 +300,7 @@ namespace iTunes2Spotify
 
         private void ctrlBtnSkipTrack_Click(object sender, EventArgs e)
         {
-            m_fortStart.Log(FormStart.GetMessageText("msgUserSkippedTrack"));
+            m_formStart.Log(FormStart.GetMessageText("msgUserSkippedTrack"));
             Respond(ResponseType.Ok);
         }
 
@@ -316,7 +316,7 @@ namespace iTunes2Spotify
             }
             else
             {
-                m_fortStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedAlbum"),
+                m_formStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedAlbum"),
                                                                ctrlMiniPlayer.SelectedPlaylistTracksRow.Album,
                                                                string.IsNullOrEmpty(albumArtist) ? string.Empty : string.Format(FormStart.GetMessageText("msgOfArtist"), albumArtist)));
 
@@ -333,7 +333,7 @@ namespace iTunes2Spotify
             }
             else
             {
-                m_fortStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedArtist"), ctrlMiniPlayer.SelectedPlaylistTracksRow.Artist));
+                m_formStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedArtist"), ctrlMiniPlayer.SelectedPlaylistTracksRow.Artist));
                 m_spotifyHelper.AddArtistToSkip(m_playlist, ctrlMiniPlayer.SelectedPlaylistTracksRow.Artist, RememberAction);
                 Respond(ResponseType.Ok);
             }
@@ -433,11 +433,11 @@ namespace iTunes2Spotify
                 }
 
                 //search only for the first artist
-                int sep = artist.ToLower().IndexOf(separator);
-                if (sep > 0)
+                int pos = artist.ToLower().IndexOf(separator);
+                if (pos > 0)
                 {
                     //We search by setting second artist as empty
-                    artist = artist.Substring(0, sep) + "\"\"" + artist.Substring(sep + separator.Length);
+                    artist = artist.Substring(0, pos) + "\"\"" + artist.Substring(pos + separator.Length);
                     Search(CSpotifyHelper.BuildSearchString(artist, album, trackname, anything));
                 }
 
@@ -476,7 +476,7 @@ namespace iTunes2Spotify
 
                     if (searchResult.HasError())
                     {
-                        m_fortStart.Log(searchResult.Error);
+                        m_formStart.Log(searchResult.Error);
                         iMessageBox.ShowError(searchResult.Error);
 
                         break;
@@ -539,7 +539,7 @@ namespace iTunes2Spotify
             {
                 ctrlDataGridViewTracks.ClearSelection();
                 ctrlDataGridViewTracks.SelectedDataRow = null;
-                TimeSpan mdr = m_iTunesTrackDuration;
+                TimeSpan minDifference = m_iTunesTrackDuration;
                 TracksRow trackRowToSelect = null;
 
                 foreach (TracksRow trackRow in m_dataSetiTunesLibrary.Tracks)
@@ -556,9 +556,9 @@ namespace iTunes2Spotify
                             difference = m_iTunesTrackDuration.Subtract(trackRow.Duration.TimeOfDay);
                         }
 
-                        if (difference < mdr)
+                        if (difference < minDifference)
                         {
-                            mdr = difference;
+                            minDifference = difference;
                             trackRowToSelect = trackRow;
                         }
                     }
