@@ -399,8 +399,7 @@ namespace iTunes2Spotify
         private List<TracksRow> GetSelectedTrackRows()
         {
             List<TracksRow> trackRows = new List<TracksRow>();
-            List<System.Data.DataRow> dataRow = ctrlDataGridViewTracks.SelectedDataRows;
-            foreach (System.Data.DataRow row in dataRow)
+            foreach (System.Data.DataRow row in ctrlDataGridViewTracks.SelectedDataRows)
             {
                 trackRows.Add((TracksRow)row);
             }
