@@ -26,7 +26,7 @@ namespace iTunes2Spotify
         }
 
         private CSpotifyHelper m_spotifyHelper = null;
-        private FormStart m_fortStart = null;
+        private FormStart m_formStart = null;
         private DataSetData.SearchResultsRow m_searchResultsRow = null;
         private MiniPlayer ctrlMiniPlayer;
         private Frame ctrlGBiTunesTrack;
@@ -94,7 +94,7 @@ namespace iTunes2Spotify
             ctrlAnything.Activated += ctrlBtnSearch_Click;
             ctrlMaxResults.Activated += ctrlBtnSearch_Click;
 
-            m_fortStart = formStart;
+            m_formStart = formStart;
             m_spotifyHelper = spotifyHelper;
             m_playlist = playlist;
 
@@ -270,7 +270,7 @@ namespace iTunes2Spotify
                     currentControl.Sensitive = false;
                 }
             }
-            m_fortStart.Application_DoEvents();
+            m_formStart.Application_DoEvents();
 
             Search();
 
@@ -300,7 +300,7 @@ namespace iTunes2Spotify
 
         private void ctrlBtnSkipTrack_Click(object sender, EventArgs e)
         {
-            m_fortStart.Log(FormStart.GetMessageText("msgUserSkippedTrack"));
+            m_formStart.Log(FormStart.GetMessageText("msgUserSkippedTrack"));
             Respond(ResponseType.Ok);
         }
 
@@ -316,7 +316,7 @@ namespace iTunes2Spotify
             }
             else
             {
-                m_fortStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedAlbum"),
+                m_formStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedAlbum"),
                                                                ctrlMiniPlayer.SelectedPlaylistTracksRow.Album,
                                                                string.IsNullOrEmpty(albumArtist) ? string.Empty : string.Format(FormStart.GetMessageText("msgOfArtist"), albumArtist)));
 
@@ -333,7 +333,7 @@ namespace iTunes2Spotify
             }
             else
             {
-                m_fortStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedArtist"), ctrlMiniPlayer.SelectedPlaylistTracksRow.Artist));
+                m_formStart.Log(string.Format(FormStart.GetMessageText("msgUserSkippedArtist"), ctrlMiniPlayer.SelectedPlaylistTracksRow.Artist));
                 m_spotifyHelper.AddArtistToSkip(m_playlist, ctrlMiniPlayer.SelectedPlaylistTracksRow.Artist, RememberAction);
                 Respond(ResponseType.Ok);
             }
@@ -399,8 +399,7 @@ namespace iTunes2Spotify
         private List<TracksRow> GetSelectedTrackRows()
         {
             List<TracksRow> trackRows = new List<TracksRow>();
-            List<System.Data.DataRow> dataRow = ctrlDataGridViewTracks.SelectedDataRows;
-            foreach (System.Data.DataRow row in dataRow)
+            foreach (System.Data.DataRow row in ctrlDataGridViewTracks.SelectedDataRows)
             {
                 trackRows.Add((TracksRow)row);
             }
@@ -433,11 +432,11 @@ namespace iTunes2Spotify
                 }
 
                 //search only for the first artist
-                int sep = artist.ToLower().IndexOf(separator);
-                if (sep > 0)
+                int pos = artist.ToLower().IndexOf(separator);
+                if (pos > 0)
                 {
                     //We search by setting second artist as empty
-                    artist = artist.Substring(0, sep) + "\"\"" + artist.Substring(sep + separator.Length);
+                    artist = artist.Substring(0, pos) + "\"\"" + artist.Substring(pos + separator.Length);
                     Search(CSpotifyHelper.BuildSearchString(artist, album, trackname, anything));
                 }
 
@@ -465,7 +464,7 @@ namespace iTunes2Spotify
             if (!string.IsNullOrWhiteSpace(searchString))
             {
                 int spotifyMaxResult = (int)ctrlMaxResults.Value;
-                int limit = Math.Min(spotifyMaxResult, 50);
+                int limit = Math.Min(spotifyMaxResult, CSpotifyHelper.MAX_GET_SEARCH_RESULTS);
                 int offset = 0;
                 int currentCount;
 
@@ -476,7 +475,7 @@ namespace iTunes2Spotify
 
                     if (searchResult.HasError())
                     {
-                        m_fortStart.Log(searchResult.Error);
+                        m_formStart.Log(searchResult.Error);
                         iMessageBox.ShowError(searchResult.Error);
 
                         break;
@@ -492,11 +491,11 @@ namespace iTunes2Spotify
                         }
 
                         offset += limit;
-                        limit = Math.Min(spotifyMaxResult - offset, 50);
+                        limit = Math.Min(spotifyMaxResult - offset, CSpotifyHelper.MAX_GET_SEARCH_RESULTS);
                     }
 
                 }
-                while (currentCount == 50 && limit > 0);
+                while (currentCount == CSpotifyHelper.MAX_GET_SEARCH_RESULTS && limit > 0);
             }
 
             ctrlDataGridViewTracks.FillDataGridView();
@@ -539,7 +538,7 @@ namespace iTunes2Spotify
             {
                 ctrlDataGridViewTracks.ClearSelection();
                 ctrlDataGridViewTracks.SelectedDataRow = null;
-                TimeSpan mdr = m_iTunesTrackDuration;
+                TimeSpan minDifference = m_iTunesTrackDuration;
                 TracksRow trackRowToSelect = null;
 
                 foreach (TracksRow trackRow in m_dataSetiTunesLibrary.Tracks)
@@ -556,9 +555,9 @@ namespace iTunes2Spotify
                             difference = m_iTunesTrackDuration.Subtract(trackRow.Duration.TimeOfDay);
                         }
 
-                        if (difference < mdr)
+                        if (difference < minDifference)
                         {
-                            mdr = difference;
+                            minDifference = difference;
                             trackRowToSelect = trackRow;
                         }
                     }
